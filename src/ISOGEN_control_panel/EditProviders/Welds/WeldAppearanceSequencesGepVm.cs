@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel.Composition;
 using System.Linq;
-using Pelrenor.PersonalISOGEN.ISOGENControlPanel.CommandInterfaces;
 using Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders.Properties;
 using Pelrenor.PersonalISOGEN.ISOGENControlPanel.Models;
 using Pelrenor.PersonalISOGEN.ISOGENControlPanel.SharedComponents;

@@ -1,5 +1,4 @@
 using System;
-using Pelrenor.PersonalISOGEN.ISOGENControlPanel.CommandInterfaces;
 
 namespace Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders.WeldEnclosures
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Media;
-using Pelrenor.PersonalISOGEN.ISOGENControlPanel.CommandInterfaces;
 
 namespace Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders.WeldEnclosures
 {
