@@ -63,7 +63,7 @@ namespace Pelrenor.PersonalISOGEN.BackingSheetManager
         /// <summary>
         /// Separates the names in a node name; a nested node's name holds it.
         /// </summary>
-        public const string Separator = "»";
+        private const string Separator = "»";
 
         internal BackingSheetNode(string name, BackingSheetNode parent)
         {

@@ -305,12 +305,6 @@ namespace Pelrenor.PersonalISOGEN.ISOGENControlPanel.SharedComponents
     /// </summary>
     public enum ErrorLevel
     {
-        /// <summary>For information.</summary>
-        Information,
-
-        /// <summary>A warning.</summary>
-        Warning,
-
         /// <summary>An error.</summary>
         Error
     }
