@@ -1,7 +1,9 @@
 namespace EditProviders.Tests
 {
     using System.Collections.Generic;
+    using System.Linq;
     using Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders;
+    using Pelrenor.PersonalISOGEN.ISOGENControlPanel.SharedComponents.Navigation;
     using Xunit;
 
     public class DetailSketchPathTests
@@ -13,6 +15,7 @@ namespace EditProviders.Tests
         {
             var host = new Host(typeof(DetailSketchPathOepVm));
             var viewModel = host.Get<DetailSketchPathOepVm>();
+            viewModel.Option = (Option)host.Group("600").Displayables.Single(x => x.Id == "Supplementary.DetailSketches.Path");
             var changed = new List<string>();
             viewModel.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
 
