@@ -1,6 +1,5 @@
 namespace EditProviders.Tests
 {
-    using System.Collections.Generic;
     using System.Linq;
     using Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders;
     using Pelrenor.PersonalISOGEN.ISOGENControlPanel.SharedComponents.Navigation;
@@ -16,8 +15,7 @@ namespace EditProviders.Tests
             var host = new Host(typeof(DetailSketchPathOepVm));
             var viewModel = host.Get<DetailSketchPathOepVm>();
             viewModel.Option = (Option)host.Group("600").Displayables.Single(x => x.Id == "Supplementary.DetailSketches.Path");
-            var changed = new List<string>();
-            viewModel.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+            var changed = Host.RecordChanges(viewModel);
 
             Assert.Equal("Folder", viewModel.BrowseDialogType);
             host.Property(FileFormat).Value = "CEL";

@@ -1,6 +1,5 @@
 namespace EditProviders.Tests
 {
-    using System.Collections.Generic;
     using System.Linq;
     using Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders;
     using Pelrenor.PersonalISOGEN.ISOGENControlPanel.SharedComponents;
@@ -14,8 +13,7 @@ namespace EditProviders.Tests
             var host = new Host(typeof(ImperialDimsAndCoordsGepVm));
             var viewModel = host.Get<ImperialDimsAndCoordsGepVm>();
             viewModel.Group = host.Group("179");
-            var changed = new List<string>();
-            viewModel.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+            var changed = Host.RecordChanges(viewModel);
 
             Assert.Equal("62'7.3/16\"", viewModel.Sample);
             host.Property("Drawing.Dimensions.ImperialFormat").Value = "Space Dash";
@@ -30,8 +28,7 @@ namespace EditProviders.Tests
             var host = new Host(typeof(MetricDimsAndCoordsGepVm));
             var viewModel = host.Get<MetricDimsAndCoordsGepVm>();
             viewModel.Group = host.Group("181");
-            var changed = new List<string>();
-            viewModel.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+            var changed = Host.RecordChanges(viewModel);
 
             Assert.Equal("1234", viewModel.Sample);
             host.Property("Drawing.Dimensions.MetresCoordinates").Value = "m";
@@ -61,9 +58,7 @@ namespace EditProviders.Tests
             var valves = host.Get<ValvesAndInstrumentsGepVm>();
             var imperial = host.Get<ImperialDimsAndCoordsGepVm>();
             var metric = host.Get<MetricDimsAndCoordsGepVm>();
-            var changed = new List<string>();
-            imperial.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
-            metric.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+            var changed = Host.RecordChanges(imperial, metric);
             var units = host.Property("Drawing.Controls.Units");
 
             // Units option value, then bore units, imperial dimensions in use, metric dimensions in use.

@@ -1,6 +1,5 @@
 namespace EditProviders.Tests
 {
-    using System.Collections.Generic;
     using System.Linq;
     using Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders;
     using Pelrenor.PersonalISOGEN.ISOGENControlPanel.SharedComponents;
@@ -60,8 +59,7 @@ namespace EditProviders.Tests
         public void AChangedDisplayFormatRaisesTextSize()
         {
             var viewModel = Open();
-            var changed = new List<string>();
-            viewModel.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+            var changed = Host.RecordChanges(viewModel);
 
             Units.ShowInches = true;
 

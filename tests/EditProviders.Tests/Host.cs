@@ -1,6 +1,8 @@
 namespace EditProviders.Tests
 {
     using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
     using System.ComponentModel.Composition.Hosting;
     using System.IO;
     using System.Linq;
@@ -38,6 +40,20 @@ namespace EditProviders.Tests
         /// Takes a view model from the service locator, as a provider's GetViewInstance does.
         /// </summary>
         public T Get<T>() => Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<T>();
+
+        /// <summary>
+        /// Records the names of the properties that <paramref name="sources"/> raise as changed, in order.
+        /// </summary>
+        public static List<string> RecordChanges(params INotifyPropertyChanged[] sources)
+        {
+            var changed = new List<string>();
+            foreach (var source in sources)
+            {
+                source.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+            }
+
+            return changed;
+        }
 
         public IDisplayGroup Group(string id) => Style.Groups.Single(x => x.Identifier == id);
 

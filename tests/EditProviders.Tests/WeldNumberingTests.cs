@@ -1,8 +1,6 @@
 namespace EditProviders.Tests
 {
     using System;
-    using System.Collections.Generic;
-    using System.ComponentModel;
     using System.Linq;
     using Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders;
     using Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders.Properties;
@@ -19,8 +17,7 @@ namespace EditProviders.Tests
             var host = new Host(typeof(WeldAppearanceSequencesGepVm));
             var viewModel = host.Get<WeldAppearanceSequencesGepVm>();
             viewModel.Group = host.Group("183");
-            var changed = new List<string>();
-            viewModel.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+            var changed = Host.RecordChanges(viewModel);
             var switches = new[] { "SupportWeldTypeNos", "TypeSequenceNumbers", "SupportWeldNumbers" }.Select(x => host.Property(Welds + x)).ToList();
 
             // Each scheme: how it is chosen, whether it then reads as chosen, the three switches, the start numbers shown.
