@@ -21,7 +21,7 @@ namespace EditProviders.Tests
             File.WriteAllText(template, "Title block\n  Drawing number\n  Revision\nNotes\n");
             var pod = Path.Combine(_folder, "System.xml");
             File.WriteAllText(pod, "<POD><Object Type=\"Pipeline\"><Attribute Name=\"PIPELINE-REFERENCE\" /><Attribute Name=\"REVISION\" /></Object></POD>");
-            File.WriteAllText(Path.Combine(_folder, "ProjectPipeline.xml"), "<POD><Object Type=\"Pipeline\"><Attribute Name=\"ATTRIBUTE2\" /></Object></POD>");
+            File.WriteAllText(Path.Combine(_folder, "ProjectPipeline.xml"), "<POD><Object Type=\"Pipeline\"><Attribute Name=\"ATTRIBUTE1\" /></Object></POD>");
 
             _host.Property("DrawingFrame.TemplateFile").Value = template;
             _host.Style.ProjectManagerStyle.ConfigConnection.SystemPODPath = pod;
@@ -47,7 +47,7 @@ namespace EditProviders.Tests
             Assert.Equal(new[] { "Title block", "Notes" }, viewModel.ChildItems.Select(x => x.Name));
             Assert.Equal(new[] { "Drawing number", "Revision" }, viewModel.ChildItems[0].Items.Select(x => x.Name));
             Assert.Equal(new[] { false, true, true, false }, new[] { viewModel.ChildItems[0], viewModel.ChildItems[0].Items[0], viewModel.ChildItems[0].Items[1], viewModel.ChildItems[1] }.Select(x => x.IsAttribute));
-            Assert.Equal(new[] { "PIPELINE-REFERENCE", "REVISION", "ATTRIBUTE2" }, BackingSheetAttributeManagerVm.BackingSheetMapping.IsogenAttributes.Select(x => x.Name));
+            Assert.Equal(new[] { "PIPELINE-REFERENCE", "REVISION", "ATTRIBUTE1" }, BackingSheetAttributeManagerVm.BackingSheetMapping.IsogenAttributes.Select(x => x.Name));
 
             var leaf = viewModel.ChildItems[0].Items[1];
             leaf.SelectedIsoAttribute = "REVISION";
@@ -63,15 +63,15 @@ namespace EditProviders.Tests
         }
 
         [Fact]
-        public void AMappingInTheStyleShowsOnItsLeafAndChoosingAgainChangesIt()
+        public void AMappingOfARenamedAttributeShowsOnItsLeafWhenOpenedAgainAndChoosingAgainChangesIt()
         {
-            var member = Mapped[Mapped.Add()];
-            member["AttributeName"] = "ATTRIBUTE2";
-            member["OutputAttribute"] = "Title block»Drawing number";
-            member["TemplateFormat"] = "DXF";
+            var first = Open();
+            Assert.Equal("HEAT-NUMBER", BackingSheetAttributeManagerVm.BackingSheetMapping.IsogenAttributes.Single(x => x.Name == "ATTRIBUTE1").DisplayName);
+            first.ChildItems[0].Items[0].SelectedIsoAttribute = "ATTRIBUTE1";
+            Assert.Equal("ATTRIBUTE1", Assert.Single(Mapped)["AttributeName"]);
 
             var leaf = Open().ChildItems[0].Items[0];
-            Assert.Equal("ATTRIBUTE2", leaf.SelectedIsoAttribute);
+            Assert.Equal("ATTRIBUTE1", leaf.SelectedIsoAttribute);
             Assert.True(leaf.IsSet);
 
             leaf.SelectedIsoAttribute = "PIPELINE-REFERENCE";

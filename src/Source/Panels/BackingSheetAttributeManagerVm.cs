@@ -253,7 +253,7 @@ namespace Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders
                         if (styleNode["OutputAttribute"].ToString() == _bNode.NodeName)
                         {
                             _selectedIsoAttribute = IsogenAttributes
-                                .Single(x => x.DisplayName == styleNode["AttributeName"].ToString()).Name;
+                                .Single(x => x.Name == styleNode["AttributeName"].ToString()).Name;
                             IsSet = true;
                             continue;
                         }
