@@ -4,6 +4,7 @@ namespace EditProviders.Tests
     using System.Linq;
     using Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders;
     using Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders.Properties;
+    using Pelrenor.PersonalISOGEN.ISOGENControlPanel.Models;
     using Pelrenor.PersonalISOGEN.ISOGENControlPanel.SharedComponents.Navigation;
     using Xunit;
 
@@ -63,7 +64,7 @@ namespace EditProviders.Tests
         }
 
         [Fact]
-        public void PreficesGivesTheSixPrefixOptionsInOrder()
+        public void PreficesGivesTheSixPrefixOptionsInOrderEachWithItsShowSwitch()
         {
             var host = new Host(typeof(WeldPrefixGepVm));
             var viewModel = host.Get<WeldPrefixGepVm>();
@@ -74,6 +75,11 @@ namespace EditProviders.Tests
                 new[] { "FabPrefix", "ErectPrefix", "OffShorePrefix", "FabSupportPrefix", "ErectSupportPrefix", "OffShoreSupportPrefix" }.Select(x => Welds + x),
                 viewModel.Prefices.Select(x => x.Id));
             Assert.All(viewModel.Prefices, x => Assert.Contains(x, group.Displayables));
+
+            var converter = new WeldPrefixToShowWeldPrefixConverter();
+            Assert.Equal(
+                new[] { "ShowFabWeldPrefix", "ShowErectWeldPrefix", "ShowOffshoreWeldPrefix", "ShowFabSupportWeldPrefix", "ShowErectSupportWeldPrefix", "ShowOffshoreSupportWeldPrefix" }.Select(x => Welds + x),
+                viewModel.Prefices.Select(x => ((StyleProperty)converter.Convert(x, null, null, null)).Path));
         }
     }
 }

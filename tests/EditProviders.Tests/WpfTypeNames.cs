@@ -1,5 +1,7 @@
 namespace EditProviders.Tests
 {
+    using System;
+    using System.Globalization;
     using System.IO;
     using System.Reflection;
     using System.Reflection.Emit;
@@ -8,9 +10,10 @@ namespace EditProviders.Tests
 
     /// <summary>
     /// WPF does not run here (its assemblies are absent), but some view-model paths name a WPF type without
-    /// making one: the expression <c>() => SupportsImage</c> names a Drawing, and a provider's GetViewInstance
-    /// names a FrameworkElement. This gives the test run those names as empty types, so that the paths run;
-    /// nothing here makes a WPF object.
+    /// needing WPF to work: the expression <c>() => SupportsImage</c> names a Drawing, a provider's GetViewInstance
+    /// names a FrameworkElement, the weld enclosure view models take a DrawingGroup from the gallery stand-in, and
+    /// the prefix converter implements IValueConverter. This gives the test run those names as empty types, so that
+    /// the paths run; nothing here draws or shows anything.
     /// </summary>
     internal static class WpfTypeNames
     {
@@ -19,20 +22,39 @@ namespace EditProviders.Tests
         {
             AssemblyLoadContext.Default.Resolving += (context, name) =>
             {
-                var typeName = name.Name switch
-                {
-                    "PresentationCore" => "System.Windows.Media.Drawing",
-                    "PresentationFramework" => "System.Windows.FrameworkElement",
-                    _ => null,
-                };
-                if (typeName == null)
+                if (name.Name != "PresentationCore" && name.Name != "PresentationFramework")
                 {
                     return null;
                 }
 
                 var assembly = new PersistedAssemblyBuilder(new AssemblyName(name.Name) { Version = name.Version }, typeof(object).Assembly);
-                assembly.DefineDynamicModule(name.Name).DefineType(typeName, TypeAttributes.Public | TypeAttributes.Abstract).CreateType();
-                var file = Path.Combine(Directory.CreateDirectory(Path.Combine(System.AppContext.BaseDirectory, "WpfTypeNames")).FullName, name.Name + ".dll");
+                var module = assembly.DefineDynamicModule(name.Name);
+                if (name.Name == "PresentationCore")
+                {
+                    var drawing = module.DefineType("System.Windows.Media.Drawing", TypeAttributes.Public | TypeAttributes.Abstract);
+                    var drawingConstructor = drawing.DefineDefaultConstructor(MethodAttributes.Family);
+                    var drawingGroup = module.DefineType("System.Windows.Media.DrawingGroup", TypeAttributes.Public, drawing);
+                    var il = drawingGroup.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, Type.EmptyTypes).GetILGenerator();
+                    il.Emit(OpCodes.Ldarg_0);
+                    il.Emit(OpCodes.Call, drawingConstructor);
+                    il.Emit(OpCodes.Ret);
+                    drawing.CreateType();
+                    drawingGroup.CreateType();
+                }
+                else
+                {
+                    module.DefineType("System.Windows.FrameworkElement", TypeAttributes.Public | TypeAttributes.Abstract).CreateType();
+                    var converter = module.DefineType("System.Windows.Data.IValueConverter", TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract);
+                    foreach (var method in new[] { "Convert", "ConvertBack" })
+                    {
+                        converter.DefineMethod(method, MethodAttributes.Public | MethodAttributes.Abstract | MethodAttributes.Virtual | MethodAttributes.HideBySig | MethodAttributes.NewSlot,
+                            typeof(object), new[] { typeof(object), typeof(Type), typeof(object), typeof(CultureInfo) });
+                    }
+
+                    converter.CreateType();
+                }
+
+                var file = Path.Combine(Directory.CreateDirectory(Path.Combine(AppContext.BaseDirectory, "WpfTypeNames")).FullName, name.Name + ".dll");
                 assembly.Save(file);
                 return context.LoadFromAssemblyPath(file);
             };

@@ -1128,7 +1128,7 @@ namespace Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders.WeldEnclosure
             {
                 return false;
             }
-            else if (this.EnclosureType != null && !this.EnclosureType.IsExtended)
+            else if (this.EnclosureType != null && this.EnclosureType.IsExtended)
             {
                 return true;
             }
