@@ -1,5 +1,6 @@
 namespace EditProviders.Tests
 {
+    using System.Collections.Generic;
     using System.Linq;
     using Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders;
     using Xunit;
@@ -27,8 +28,10 @@ namespace EditProviders.Tests
             Assert.True(viewModel.NoSupportDimensions);
             viewModel.SupportsSeparatelySameSide = true;
             viewModel.SupportsSeparatelyUseValveRules = true;
+            var changed = Host.RecordChanges(viewModel);
 
-            // After each step: the state that reads as chosen, then SuppFormat, SuppDimAsDim and SuppDimToCentre.
+            // After each step: the state that reads as chosen, then SuppFormat, SuppDimAsDim and SuppDimToCentre;
+            // every state's flag is raised, so the one left no longer shows as chosen.
             foreach (var (state, format) in new (System.Func<bool>, string)[]
             {
                 (() => viewModel.NoSupportsOrDimensions, "Suppress"),
@@ -40,6 +43,8 @@ namespace EditProviders.Tests
                 viewModel.CycleSupportsCommand.Execute(null);
                 Assert.True(state());
                 Assert.Equal(new object[] { format, true, false }, Written);
+                Assert.Subset(changed.ToHashSet(), new HashSet<string> { "NoSupportDimensions", "NoSupportsOrDimensions", "SupportsWithOtherComponents", "SupportsSeparately" });
+                changed.Clear();
             }
         }
 

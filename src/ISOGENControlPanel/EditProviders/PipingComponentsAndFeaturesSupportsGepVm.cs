@@ -144,6 +144,8 @@ namespace Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders
                     _supportState = SupportStateEnum.NoSupportDimensions;
                     SetSuppFormat();
                     OnPropertyChanged(() => NoSupportDimensions);
+                    OnPropertyChanged(() => NoSupportsOrDimensions);
+                    OnPropertyChanged(() => SupportsWithOtherComponents);
                     OnPropertyChanged(() => SupportsSeparately);
                     OnPropertyChanged(() => SupportsImage);
                 }
@@ -160,6 +162,8 @@ namespace Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders
                     _supportState = SupportStateEnum.NoSupportsOrDimensions;
                     SetSuppFormat();
                     OnPropertyChanged(() => NoSupportsOrDimensions);
+                    OnPropertyChanged(() => NoSupportDimensions);
+                    OnPropertyChanged(() => SupportsWithOtherComponents);
                     OnPropertyChanged(() => SupportsSeparately);
                     OnPropertyChanged(() => SupportsImage);
                 }
@@ -176,6 +180,8 @@ namespace Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders
                     _supportState = SupportStateEnum.SupportsWithOtherComponents;
                     SetSuppFormat();
                     OnPropertyChanged(() => SupportsWithOtherComponents);
+                    OnPropertyChanged(() => NoSupportDimensions);
+                    OnPropertyChanged(() => NoSupportsOrDimensions);
                     OnPropertyChanged(() => SupportsSeparately);
                     OnPropertyChanged(() => SupportsImage);
                 }
