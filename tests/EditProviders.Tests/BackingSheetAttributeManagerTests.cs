@@ -80,6 +80,24 @@ namespace EditProviders.Tests
         }
 
         [Fact]
+        public void AMappingStoredForAnotherTemplateFormatLeavesTheLeafUnmappedAndChoosingMapsItForThisFormat()
+        {
+            var stored = Mapped[Mapped.Add()];
+            stored["AttributeName"] = "REVISION";
+            stored["OutputAttribute"] = "Title block»Revision";
+            stored["TemplateFormat"] = "DWG";
+
+            var leaf = Open().ChildItems[0].Items[1];
+            Assert.False(leaf.IsSet);
+
+            leaf.SelectedIsoAttribute = "PIPELINE-REFERENCE";
+            Assert.Equal(new object[] { "DWG", "DXF" }, Mapped.Select(x => x["TemplateFormat"]));
+
+            leaf.RemoveMapping.Execute(null);
+            Assert.Same(stored, Assert.Single(Mapped));
+        }
+
+        [Fact]
         public void AnUnreadableTemplateIsReportedAndLeavesNoTree()
         {
             _host.Property("DrawingFrame.TemplateFile").Value = Path.Combine(_folder, "missing.txt");

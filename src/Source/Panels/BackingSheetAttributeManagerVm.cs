@@ -56,9 +56,10 @@ namespace Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders
                         foreach (var node in _backingSheetAttributes.Nodes)
                             _childItems.Add(new BackingSheetMapping(node));
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
                         _backingSheetAttributes = null;
+                        MessageReporter.ReportMessage(new SimpleMessage(ErrorLevel.Error, Resources.BackingSheetAttributesError, ex.Message));
 
                     }
                 }
@@ -250,7 +251,7 @@ namespace Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders
                 {
                     foreach (var styleNode in MappedAttributes)
                     {
-                        if (styleNode["OutputAttribute"].ToString() == _bNode.NodeName)
+                        if (styleNode["OutputAttribute"].ToString() == _bNode.NodeName && styleNode["TemplateFormat"].ToString() == _templateFormat)
                         {
                             _selectedIsoAttribute = IsogenAttributes
                                 .Single(x => x.Name == styleNode["AttributeName"].ToString()).Name;
