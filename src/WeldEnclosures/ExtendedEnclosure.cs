@@ -218,14 +218,14 @@ namespace Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders.WeldEnclosure
                 if (enclosure.EnclosureType == null)
                 {
                     enclosure.EnclosureType = EnclosureType.AllEnclosureTypes.FirstOrDefault(x => x.Value == enclosureType && x.IsExtended);
-                    enclosureStyle = enclosure.EnclosureType.IsSpecial ? EnclosureStyleEnum.Special1Top1Bottom : EnclosureStyleEnum.Extended;
+                    enclosureStyle = enclosure.EnclosureType?.IsSpecial == true ? EnclosureStyleEnum.Special1Top1Bottom : EnclosureStyleEnum.Extended;
                 }
 
                 string attributeName = node["AttributeName"].ToString();
                 int width = 0;
                 int.TryParse(node["Width"].ToString(), out width);
 
-                if (!String.IsNullOrEmpty(enclosureType) && enclosureType.Equals(enclosure.EnclosureType.Value, StringComparison.OrdinalIgnoreCase))
+                if (!String.IsNullOrEmpty(enclosureType) && enclosureType.Equals(enclosure.EnclosureType?.Value, StringComparison.OrdinalIgnoreCase))
                 {
                     if (enclosure.EnclosureType.IsSpecial)
                     {
@@ -512,9 +512,7 @@ namespace Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders.WeldEnclosure
             int hash = 17;
 
             hash = (hash * 23) + (_enclosureType == null ? 0 : _enclosureType.GetHashCode());
-            hash = (hash * 23) + (_enclosureStyle == null ? 0 : _enclosureStyle.GetHashCode());
-            hash = (hash*23) + _owner.GetHashCode();
-            hash = (hash * 23) + _enclosureSegments.GetHashCode();
+            hash = (hash * 23) + (_enclosureType == null ? 0 : _enclosureSegments.Count);
 
             return hash;
         }

@@ -3,6 +3,7 @@ namespace EditProviders.Tests
     using System.Linq;
     using Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders.WeldEnclosures;
     using Pelrenor.PersonalISOGEN.ISOGENControlPanel.GalleryImages;
+    using Pelrenor.PersonalISOGEN.ISOGENControlPanel.Models;
     using Xunit;
 
     public class WeldEnclosuresTests
@@ -19,6 +20,8 @@ namespace EditProviders.Tests
         }
 
         private object Value(string option) => _host.Property(Welds + option).Value;
+
+        private StyleCollectionNode Members => (StyleCollectionNode)_host.Style.GetStyleNode(Welds + "WeldEnclosures");
 
         [Fact]
         public void ANewEnclosureWritesItsTypeAndSizeForItsCategoryAndCanBeRemoved()
@@ -62,6 +65,37 @@ namespace EditProviders.Tests
             viewModel.ShowErectionPipeWeldNos = true;
 
             Assert.Equal(new object[] { "4 characters", "Default (2)" }, new[] { "FabWeldEnclSize", "FabSuppWeldEnclSize" }.Select(Value));
+        }
+
+        [Fact]
+        public void ACategoryWhoseFirstMemberHasASimpleTypeOpensWithTheExtendedEnclosureOfTheOthers()
+        {
+            Members[0]["EnclosureType"] = "Default Circle";
+
+            var erection = Open().ShownWeldEnclosuresControlVMs[0];
+
+            Assert.Equal("Square", erection.EnclosureType.Value);
+            Assert.Equal("ATTRIBUTE1", Assert.Single(erection.ExtendedEnclosure).AttributeName);
+        }
+
+        [Fact]
+        public void AnExtendedEnclosureForErectionPipeAloneWritesEachSegmentOnceAsItChanges()
+        {
+            Members.Remove(1);
+            Members.Remove(0);
+            var viewModel = Open();
+            viewModel.NewEnclosureCommand.Execute(null);
+            var enclosure = viewModel.ShownWeldEnclosuresControlVMs[0];
+            enclosure.EnclosureStyle = EnclosureStyle.EnclosureStyles.Single(x => x.Style == EnclosureStyleEnum.Extended);
+            enclosure.AppliesToErectionPipe = true;
+            Assert.False(enclosure.AppliesToErectionSupport);
+
+            var segment = Assert.Single(enclosure.ExtendedEnclosure);
+            segment.Width = 5;
+            segment.Width = 6;
+
+            var member = Assert.Single(Members);
+            Assert.Equal(new object[] { "Erection", segment.AttributeName, 6 }, new[] { member["Category"], member["AttributeName"], member["Width"] });
         }
     }
 }

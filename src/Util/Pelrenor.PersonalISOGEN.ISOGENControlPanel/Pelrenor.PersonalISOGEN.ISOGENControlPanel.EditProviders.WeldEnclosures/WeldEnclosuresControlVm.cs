@@ -358,7 +358,7 @@ namespace Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders.WeldEnclosure
         {
             get
             {
-                return new Nullable<bool>(IsErectionPipeShown && IsOffshoreShown && IsFabricationShown) != false;
+                return new Nullable<bool>(IsErectionShown && IsOffshoreShown && IsFabricationShown) != false;
             }
         }
 
@@ -518,17 +518,17 @@ namespace Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders.WeldEnclosure
         {
             if (IsUpdateStyleEnabled)
             {
-                if (AppliesToErection == true)
+                if (AppliesToErectionPipe)
                 {
                     DeleteExtendedCollectionMembers(CategoryEnum.Erection);
                 }
 
-                if (AppliesToFabrication == true)
+                if (AppliesToFabricationPipe)
                 {
                     DeleteExtendedCollectionMembers(CategoryEnum.Fabrication);
                 }
 
-                if (AppliesToOffshore == true)
+                if (AppliesToOffshorePipe)
                 {
                     DeleteExtendedCollectionMembers(CategoryEnum.Offshore);
                 }
@@ -932,8 +932,6 @@ namespace Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders.WeldEnclosure
             {
                 if (value.HasValue)
                 {
-                    AppliesToPipe = !(value.Value);
-                    AppliesToSupport = !(value.Value);
                     var val = AppliesToAll;
                     if (val.HasValue)
                     {
@@ -1105,7 +1103,7 @@ namespace Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders.WeldEnclosure
         public override int GetHashCode()
         {
             int returnValue = 17;
-            returnValue = (returnValue * 23) + (this.SimpleEnclosureSize ?? "").GetHashCode();
+            returnValue = (returnValue * 23) + (this.EnclosureType != null && this.EnclosureType.IsExtended ? "" : this.SimpleEnclosureSize ?? "").GetHashCode();
             return returnValue;
         }
 
