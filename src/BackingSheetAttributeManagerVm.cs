@@ -35,10 +35,10 @@ namespace Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders
                     _mappedAttributes = value;
                     var service = ServiceLocator.Current.GetInstance<ICurrentStyleService>();
                     dynamic currentStyle = service.Current;
-                    string tempFile  = currentStyle.DrawingFrame.GetExpandedPropertyValue("TemplateFile");
+                    string templateFile = currentStyle.DrawingFrame.GetExpandedPropertyValue("TemplateFile");
                     try
                     {
-                        _backingSheetAttributes = new BackingSheetAttributes(tempFile);
+                        _backingSheetAttributes = new BackingSheetAttributes(templateFile);
                         if (_backingSheetAttributes.IsError)
                         {
                             var message = new SimpleMessage(ErrorLevel.Error, Resources.BackingSheetAttributesError, "");
@@ -137,15 +137,15 @@ namespace Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders
                         {
                             _selectedIsoAttribute = value;
                             OnPropertyChanged(() => SelectedIsoAttribute);
-                            foreach (var StyleNode in MappedAttributes)
+                            foreach (var styleNode in MappedAttributes)
                             {
-                                if (StyleNode["OutputAttribute"].ToString() == _bNode.NodeName && StyleNode["TemplateFormat"].ToString() == _templateFormat)
+                                if (styleNode["OutputAttribute"].ToString() == _bNode.NodeName && styleNode["TemplateFormat"].ToString() == _templateFormat)
                                 {
                                     if (string.IsNullOrEmpty(_selectedIsoAttribute))
                                     {
-                                        if (StyleNode["OutputAttribute"].ToString() == _bNode.NodeName && StyleNode["TemplateFormat"].ToString() == _templateFormat)
+                                        if (styleNode["OutputAttribute"].ToString() == _bNode.NodeName && styleNode["TemplateFormat"].ToString() == _templateFormat)
                                         {
-                                            MappedAttributes.Remove(StyleNode);
+                                            MappedAttributes.Remove(styleNode);
                                             IsSet = false;
                                             break;
                                         }
@@ -153,7 +153,7 @@ namespace Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders
                                     }
                                     else
                                     {
-                                        StyleNode["AttributeName"] = _selectedIsoAttribute;
+                                        styleNode["AttributeName"] = _selectedIsoAttribute;
                                         IsSet = true;
                                         break;
                                     }
@@ -290,9 +290,9 @@ namespace Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders
             Project project = style.ProjectManagerStyle.Owner;
             if (project != null)
             {
-                var postTemplate = System.IO.Path.Combine(project.Path, "ProjectPipeline.xml");
-                if (System.IO.File.Exists(postTemplate))
-                    pod.LoadProjectTemplate(postTemplate);
+                var projectTemplate = System.IO.Path.Combine(project.Path, "ProjectPipeline.xml");
+                if (System.IO.File.Exists(projectTemplate))
+                    pod.LoadProjectTemplate(projectTemplate);
             }
 
             var attributes = pod.CreateAttributes("Pipeline");

@@ -56,10 +56,9 @@ namespace Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders
                 {
                     return "Folder";
                 }
-                string decentFormatMemberName = "Supplementary.DetailSketches.FileFormat";
-                var decentFormatProp = _monitoredStyleModel.GetStyleProperty(decentFormatMemberName);
-                string decentFile = (string)decentFormatProp.Value;
-                if (decentFile == "CEL")
+                var fileFormatProperty = _monitoredStyleModel.GetStyleProperty("Supplementary.DetailSketches.FileFormat");
+                string fileFormat = (string)fileFormatProperty.Value;
+                if (fileFormat == "CEL")
                     return "OpenFile";
                 else return "Folder";
             }

@@ -125,87 +125,87 @@ namespace Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders.WeldEnclosure
         {
             var thisWeldEnclosuresControlVm = sender as WeldEnclosuresControlVm;
 
-            var currentErectionErectionPipeVm = default(WeldEnclosuresControlVm);
-            var currentErectionErectionSupportVm = default(WeldEnclosuresControlVm);
+            var currentErectionPipeVm = default(WeldEnclosuresControlVm);
+            var currentErectionSupportVm = default(WeldEnclosuresControlVm);
 
-            var currentFabricationFabricationPipeVm = default(WeldEnclosuresControlVm);
-            var currentFabricationFabricationSupportVm = default(WeldEnclosuresControlVm);
+            var currentFabricationPipeVm = default(WeldEnclosuresControlVm);
+            var currentFabricationSupportVm = default(WeldEnclosuresControlVm);
 
-            var currentOffshoreOffshorePipeVm = default(WeldEnclosuresControlVm);
-            var currentOffshoreOffshoreSupportVm = default(WeldEnclosuresControlVm);
+            var currentOffshorePipeVm = default(WeldEnclosuresControlVm);
+            var currentOffshoreSupportVm = default(WeldEnclosuresControlVm);
             foreach (var item in WeldEnclosuresControlVms)
             {
                 if (!ReferenceEquals(item, thisWeldEnclosuresControlVm))
                 {
                     if (item.AppliesToErectionPipe)
-                        currentErectionErectionPipeVm = item;
+                        currentErectionPipeVm = item;
                     if (item.AppliesToErectionSupport)
-                        currentErectionErectionSupportVm = item;
+                        currentErectionSupportVm = item;
 
                     if (item.AppliesToFabricationPipe)
-                        currentFabricationFabricationPipeVm = item;
+                        currentFabricationPipeVm = item;
                     if (item.AppliesToFabricationSupport)
-                        currentFabricationFabricationSupportVm = item;
+                        currentFabricationSupportVm = item;
 
                     if (item.AppliesToOffshorePipe)
-                        currentOffshoreOffshorePipeVm = item;
+                        currentOffshorePipeVm = item;
                     if (item.AppliesToOffshoreSupport)
-                        currentOffshoreOffshoreSupportVm = item;
+                        currentOffshoreSupportVm = item;
                 }
             }
 
-            if (thisWeldEnclosuresControlVm.AppliesToErectionPipe && ((e.OldValue & CategoryTypeEnum.ErectionPipe) == 0) && currentErectionErectionPipeVm != null)
+            if (thisWeldEnclosuresControlVm.AppliesToErectionPipe && ((e.OldValue & CategoryTypeEnum.ErectionPipe) == 0) && currentErectionPipeVm != null)
             {
-                currentErectionErectionPipeVm.AppliesToErectionPipe = false;
-                if (currentErectionErectionPipeVm.EnclosureStyle.IsExtended && currentErectionErectionPipeVm.AppliesToErectionSupport)
+                currentErectionPipeVm.AppliesToErectionPipe = false;
+                if (currentErectionPipeVm.EnclosureStyle.IsExtended && currentErectionPipeVm.AppliesToErectionSupport)
                     thisWeldEnclosuresControlVm.AppliesToErectionSupport = true;
             }
-            else if (!thisWeldEnclosuresControlVm.AppliesToErectionPipe && ((e.OldValue & CategoryTypeEnum.ErectionPipe) != 0) && currentErectionErectionPipeVm == null)
+            else if (!thisWeldEnclosuresControlVm.AppliesToErectionPipe && ((e.OldValue & CategoryTypeEnum.ErectionPipe) != 0) && currentErectionPipeVm == null)
                 thisWeldEnclosuresControlVm.AppliesToErectionPipe = true;
 
-            if (thisWeldEnclosuresControlVm.AppliesToErectionSupport && ((e.OldValue & CategoryTypeEnum.ErectionSupport) == 0) && currentErectionErectionSupportVm != null)
+            if (thisWeldEnclosuresControlVm.AppliesToErectionSupport && ((e.OldValue & CategoryTypeEnum.ErectionSupport) == 0) && currentErectionSupportVm != null)
             {
-                currentErectionErectionSupportVm.AppliesToErectionSupport = false;
-                if (currentErectionErectionSupportVm.EnclosureStyle.IsExtended && currentErectionErectionSupportVm.AppliesToErectionPipe)
+                currentErectionSupportVm.AppliesToErectionSupport = false;
+                if (currentErectionSupportVm.EnclosureStyle.IsExtended && currentErectionSupportVm.AppliesToErectionPipe)
                     thisWeldEnclosuresControlVm.AppliesToErectionPipe = true;
             }
-            else if (!thisWeldEnclosuresControlVm.AppliesToErectionSupport && ((e.OldValue & CategoryTypeEnum.ErectionSupport) != 0) && currentErectionErectionSupportVm == null)
+            else if (!thisWeldEnclosuresControlVm.AppliesToErectionSupport && ((e.OldValue & CategoryTypeEnum.ErectionSupport) != 0) && currentErectionSupportVm == null)
                 thisWeldEnclosuresControlVm.AppliesToErectionSupport = true;
 
-            if (thisWeldEnclosuresControlVm.AppliesToFabricationPipe && ((e.OldValue & CategoryTypeEnum.FabricationPipe) == 0) && currentFabricationFabricationPipeVm != null)
+            if (thisWeldEnclosuresControlVm.AppliesToFabricationPipe && ((e.OldValue & CategoryTypeEnum.FabricationPipe) == 0) && currentFabricationPipeVm != null)
             {
-                currentFabricationFabricationPipeVm.AppliesToFabricationPipe = false;
-                if (currentFabricationFabricationPipeVm.EnclosureStyle.IsExtended && currentFabricationFabricationPipeVm.AppliesToFabricationSupport)
+                currentFabricationPipeVm.AppliesToFabricationPipe = false;
+                if (currentFabricationPipeVm.EnclosureStyle.IsExtended && currentFabricationPipeVm.AppliesToFabricationSupport)
                     thisWeldEnclosuresControlVm.AppliesToFabricationSupport = true;
             }
-            else if (!thisWeldEnclosuresControlVm.AppliesToFabricationPipe && ((e.OldValue & CategoryTypeEnum.FabricationPipe) != 0) && currentFabricationFabricationPipeVm == null)
+            else if (!thisWeldEnclosuresControlVm.AppliesToFabricationPipe && ((e.OldValue & CategoryTypeEnum.FabricationPipe) != 0) && currentFabricationPipeVm == null)
                 thisWeldEnclosuresControlVm.AppliesToFabricationPipe = true;
 
-            if (thisWeldEnclosuresControlVm.AppliesToFabricationSupport && ((e.OldValue & CategoryTypeEnum.FabricationSupport) == 0) && currentFabricationFabricationSupportVm != null)
+            if (thisWeldEnclosuresControlVm.AppliesToFabricationSupport && ((e.OldValue & CategoryTypeEnum.FabricationSupport) == 0) && currentFabricationSupportVm != null)
             {
-                currentFabricationFabricationSupportVm.AppliesToFabricationSupport = false;
-                if (currentFabricationFabricationSupportVm.EnclosureStyle.IsExtended && currentFabricationFabricationSupportVm.AppliesToFabricationPipe)
+                currentFabricationSupportVm.AppliesToFabricationSupport = false;
+                if (currentFabricationSupportVm.EnclosureStyle.IsExtended && currentFabricationSupportVm.AppliesToFabricationPipe)
                     thisWeldEnclosuresControlVm.AppliesToFabricationPipe = true;
             }
-            else if (!thisWeldEnclosuresControlVm.AppliesToFabricationSupport && ((e.OldValue & CategoryTypeEnum.FabricationSupport) != 0) && currentFabricationFabricationSupportVm == null)
+            else if (!thisWeldEnclosuresControlVm.AppliesToFabricationSupport && ((e.OldValue & CategoryTypeEnum.FabricationSupport) != 0) && currentFabricationSupportVm == null)
                 thisWeldEnclosuresControlVm.AppliesToFabricationSupport = true;
 
-            if (thisWeldEnclosuresControlVm.AppliesToOffshorePipe && ((e.OldValue & CategoryTypeEnum.OffshorePipe) == 0) && currentOffshoreOffshorePipeVm != null)
+            if (thisWeldEnclosuresControlVm.AppliesToOffshorePipe && ((e.OldValue & CategoryTypeEnum.OffshorePipe) == 0) && currentOffshorePipeVm != null)
             {
-                currentOffshoreOffshorePipeVm.AppliesToOffshorePipe = false;
-                if (currentOffshoreOffshorePipeVm.EnclosureStyle.IsExtended && currentOffshoreOffshorePipeVm.AppliesToOffshoreSupport)
+                currentOffshorePipeVm.AppliesToOffshorePipe = false;
+                if (currentOffshorePipeVm.EnclosureStyle.IsExtended && currentOffshorePipeVm.AppliesToOffshoreSupport)
                     thisWeldEnclosuresControlVm.AppliesToOffshoreSupport = true;
             }
-            else if (!thisWeldEnclosuresControlVm.AppliesToOffshorePipe && ((e.OldValue & CategoryTypeEnum.OffshorePipe) != 0) && currentOffshoreOffshorePipeVm == null)
+            else if (!thisWeldEnclosuresControlVm.AppliesToOffshorePipe && ((e.OldValue & CategoryTypeEnum.OffshorePipe) != 0) && currentOffshorePipeVm == null)
                 thisWeldEnclosuresControlVm.AppliesToOffshorePipe = true;
 
-            if (thisWeldEnclosuresControlVm.AppliesToOffshoreSupport && ((e.OldValue & CategoryTypeEnum.OffshoreSupport) == 0) && currentOffshoreOffshoreSupportVm != null)
+            if (thisWeldEnclosuresControlVm.AppliesToOffshoreSupport && ((e.OldValue & CategoryTypeEnum.OffshoreSupport) == 0) && currentOffshoreSupportVm != null)
             {
-                currentOffshoreOffshoreSupportVm.AppliesToOffshoreSupport = false;
-                if (currentOffshoreOffshoreSupportVm.EnclosureStyle.IsExtended && currentOffshoreOffshoreSupportVm.AppliesToOffshorePipe)
+                currentOffshoreSupportVm.AppliesToOffshoreSupport = false;
+                if (currentOffshoreSupportVm.EnclosureStyle.IsExtended && currentOffshoreSupportVm.AppliesToOffshorePipe)
                     thisWeldEnclosuresControlVm.AppliesToOffshorePipe = true;
             }
-            else if (!thisWeldEnclosuresControlVm.AppliesToOffshoreSupport && ((e.OldValue & CategoryTypeEnum.OffshoreSupport) != 0) && currentOffshoreOffshoreSupportVm == null)
+            else if (!thisWeldEnclosuresControlVm.AppliesToOffshoreSupport && ((e.OldValue & CategoryTypeEnum.OffshoreSupport) != 0) && currentOffshoreSupportVm == null)
                 thisWeldEnclosuresControlVm.AppliesToOffshoreSupport = true;
 
             OnPropertyChanged(() => CanAddNewEnclosure);
@@ -464,10 +464,10 @@ namespace Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders.WeldEnclosure
             get { return (bool)Style.GetStyleProperty("Drawing.Welds.ShowFabSupportWeldNos").Value; }
             set
             {
-                var showFabricationPipeWeldNosStyleProperty = Style.GetStyleProperty("Drawing.Welds.ShowFabSupportWeldNos");
-                if ((bool)showFabricationPipeWeldNosStyleProperty.Value != value)
+                var showFabricationSupportWeldNosStyleProperty = Style.GetStyleProperty("Drawing.Welds.ShowFabSupportWeldNos");
+                if ((bool)showFabricationSupportWeldNosStyleProperty.Value != value)
                 {
-                    showFabricationPipeWeldNosStyleProperty.Value = value;
+                    showFabricationSupportWeldNosStyleProperty.Value = value;
                     OnPropertyChanged(() => ShowFabricationSupportWeldNos);
                     CommonOnPropertyChangedCallsForWeldNumberProperties();
                 }
@@ -479,10 +479,10 @@ namespace Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders.WeldEnclosure
             get { return (bool)Style.GetStyleProperty("Drawing.Welds.ShowErectSupportWeldNos").Value; }
             set
             {
-                var showErectionPipeWeldNosStyleProperty = Style.GetStyleProperty("Drawing.Welds.ShowErectSupportWeldNos");
-                if ((bool)showErectionPipeWeldNosStyleProperty.Value != value)
+                var showErectionSupportWeldNosStyleProperty = Style.GetStyleProperty("Drawing.Welds.ShowErectSupportWeldNos");
+                if ((bool)showErectionSupportWeldNosStyleProperty.Value != value)
                 {
-                    showErectionPipeWeldNosStyleProperty.Value = value;
+                    showErectionSupportWeldNosStyleProperty.Value = value;
                     OnPropertyChanged(() => ShowErectionSupportWeldNos);
                     CommonOnPropertyChangedCallsForWeldNumberProperties();
                 }
@@ -494,10 +494,10 @@ namespace Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders.WeldEnclosure
             get { return (bool)Style.GetStyleProperty("Drawing.Welds.ShowOffshoreSupportWeldNos").Value; }
             set
             {
-                var showOffshorePipeWeldNosStyleProperty = Style.GetStyleProperty("Drawing.Welds.ShowOffshoreSupportWeldNos");
-                if ((bool)showOffshorePipeWeldNosStyleProperty.Value != value)
+                var showOffshoreSupportWeldNosStyleProperty = Style.GetStyleProperty("Drawing.Welds.ShowOffshoreSupportWeldNos");
+                if ((bool)showOffshoreSupportWeldNosStyleProperty.Value != value)
                 {
-                    showOffshorePipeWeldNosStyleProperty.Value = value;
+                    showOffshoreSupportWeldNosStyleProperty.Value = value;
                     OnPropertyChanged(() => ShowOffshoreSupportWeldNos);
                     CommonOnPropertyChangedCallsForWeldNumberProperties();
                 }
