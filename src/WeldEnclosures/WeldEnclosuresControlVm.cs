@@ -358,7 +358,7 @@ namespace Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders.WeldEnclosure
         {
             get
             {
-                return new Nullable<bool>(IsErectionShown && IsOffshoreShown && IsFabricationShown) != false;
+                return IsErectionShown && IsOffshoreShown && IsFabricationShown;
             }
         }
 
@@ -951,7 +951,7 @@ namespace Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders.WeldEnclosure
         {
             get { return IsPipeShown || IsSupportShown; }
         }
-        #endregion AppliesToErectionPipe
+        #endregion AppliesTo
 
         #region Size
         private readonly ObservableCollection<string> _validExtendedWidths = new ObservableCollection<string>();
@@ -1023,7 +1023,7 @@ namespace Pelrenor.PersonalISOGEN.ISOGENControlPanel.EditProviders.WeldEnclosure
                 return new ObservableCollection<EnclosureType>(_enclosureTypesByStyle[this.EnclosureStyle.Style]);
             }
         }
-        #endregion EnclosureType
+        #endregion Size
 
         #region Styles for adding collection items
         private static readonly Dictionary<CategoryTypeEnum, string> _enclosureTypePropertyNames =
