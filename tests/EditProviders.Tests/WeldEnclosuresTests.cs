@@ -86,7 +86,7 @@ namespace EditProviders.Tests
             var viewModel = Open();
             viewModel.NewEnclosureCommand.Execute(null);
             var enclosure = viewModel.ShownWeldEnclosuresControlVMs[0];
-            enclosure.EnclosureStyle = EnclosureStyle.EnclosureStyles.Single(x => x.Style == EnclosureStyleEnum.Extended);
+            enclosure.EnclosureStyle = EnclosureStyle.Get(EnclosureStyleEnum.Extended);
             enclosure.AppliesToErectionPipe = true;
             Assert.False(enclosure.AppliesToErectionSupport);
 
